@@ -23,7 +23,7 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => !b.started).ToList())
             {
                 behaviour.started = true;
-                behaviour.gameObject.SendMessage("Start");
+                behaviour.Call("Start");
             }
             for (fixedTime += deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
             {

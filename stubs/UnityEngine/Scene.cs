@@ -37,8 +37,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
             {
-                MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                method?.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new[] { value });
+                behaviour.Call(methodName, value);
             }
         }
     }
@@ -58,6 +57,12 @@ namespace UnityEngine
     public class MonoBehaviour : Component
     {
         internal bool started;
+
+        internal void Call(string methodName, object value = null)
+        {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            method?.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
+        }
     }
 
     public class HeaderAttribute : Attribute
